@@ -1,0 +1,5 @@
+public interface IConnector {
+	bool CanShow { get; }
+	void Initialize ();
+	void Show ();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PauseMenu : MenuScreen {
+	public override void Show () {
+		base.Show ();
+		Time.timeScale = 0;
+	}
+}
