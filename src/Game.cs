@@ -125,6 +125,7 @@ public class Game : BaseClass {
                 tt.wrapMode = TextureWrapMode.Clamp;
                 Everyplay.SetThumbnailTargetTexture(tt);
                 Everyplay.StartRecording();
+                StartCoroutine(CoThumbs());
             }
             started = true;
             MenuManager.instance.ShowScreen("Hud");
@@ -154,6 +155,10 @@ public class Game : BaseClass {
         // Game count is read back and bumped here, so the stored average includes this round on
         // the next Awake.
         EncryptedPlayerPrefs.SetInt("total_games", EncryptedPlayerPrefs.GetInt("total_games", 0) + 1);
+        hs = Mathf.Max(hs, score);
+        hsToday = Mathf.Max(hsToday, score);
+        EncryptedPlayerPrefs.SetInt("highscore", hs);
+        EncryptedPlayerPrefs.SetInt("highscore_" + System.DateTime.Now.DayOfYear + "_" + System.DateTime.Now.Year, hsToday);
         if (PlayGameServices.isSignedIn()) {
             PlayGameServices.submitScore(MenuManager.instance.droidLeaderboard, score, string.Empty);
             for (var a = 0; a < MenuManager.instance.droidScoreAchievements.Length; a++) {
