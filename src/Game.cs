@@ -87,11 +87,11 @@ public class Game : BaseClass {
         if (s == "Yes") MenuManager.record = true;
         else MenuManager.record = false;
 
-        Time.timeScale = 1;
         OnDialogCancelled();
     }
 
     void OnDialogCancelled() {
+        Time.timeScale = 1;
         // Both handlers are removed after either answer so a later alert does not call them again
         // or twice.
         EtceteraAndroidManager.alertButtonClickedEvent -= OnDialog;
@@ -100,7 +100,7 @@ public class Game : BaseClass {
 
     public void Play() {
         if (PlayerPrefs.GetInt("play_very_first_time", 1) == 1) {
-            // Play is frozen while the alert is open; OnDialog restores timeScale 1.
+            // Play is frozen while the alert is open; an answer or a cancel restores timeScale 1.
             Time.timeScale = 0;
 
             EtceteraAndroidManager.alertButtonClickedEvent += OnDialog;
