@@ -34,8 +34,11 @@ public class Jobs {
 	[Fact]
 	public void LaunchShowsHomeAfterAFewTenthsOfASecond () {
 		Engine.levels["Main"] = MainScene.Build;
+		MenuManager.firstTime = true;
 		Application.LoadLevel ("Main");
-		Engine.Run (0.25f);
+		string log = Log (() => Engine.Run (0.25f));
+		foreach (string service in new string[] { "FB: ActivateApp", "MAT: MeasureSession", "signed in", "queryInventory remove_ads" })
+			Assert.Contains (service, log);
 		Assert.Null (MenuManager.instance.currentScreen);
 		Assert.Equal (4, MenuManager.instance.screens.Count);
 		Assert.All (MenuManager.instance.screens.Values, screen => Assert.False (screen.gc.activeSelf));
