@@ -29,6 +29,7 @@ public static class Everyplay {
 	}
 
 	public static void SetThumbnailTargetTexture (Texture2D texture) {
+		Debug.Log ("Everyplay: thumbnail target " + texture.width + "x" + texture.height);
 		thumbnailTarget = texture;
 	}
 

@@ -27,6 +27,7 @@ namespace Prime31 {
 		}
 
 		public static void signOut () {
+			Debug.Log ("PlayGameServices: signed out");
 			signedIn = false;
 		}
 
