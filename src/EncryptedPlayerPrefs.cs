@@ -33,7 +33,7 @@ public class EncryptedPlayerPrefs {
 	
 	public static void SaveEncryption(string key, string type, string value) {
 		
-		int rndKeyIndex = (int)Mathf.Floor(UnityEngine.Random.value * (keys.Length));
+		int rndKeyIndex = UnityEngine.Random.Range(0, keys.Length);
 		string rndKey = keys[rndKeyIndex];
 		string encVal = SimpleEncrypt(type + rndKey + value);
 		

@@ -96,17 +96,20 @@ public class Game : BaseClass {
         // or twice.
         EtceteraAndroidManager.alertButtonClickedEvent -= OnDialog;
         EtceteraAndroidManager.alertCancelledEvent -= OnDialogCancelled;
+        Play();
     }
 
     public void Play() {
         if (PlayerPrefs.GetInt("play_very_first_time", 1) == 1) {
-            // Play is frozen while the alert is open; an answer or a cancel restores timeScale 1.
+            // Play is frozen while the alert is open and the round waits for the answer, so it
+            // records as chosen; an answer or a cancel restores timeScale 1 and plays.
             Time.timeScale = 0;
 
             EtceteraAndroidManager.alertButtonClickedEvent += OnDialog;
             EtceteraAndroidManager.alertCancelledEvent += OnDialogCancelled;
             EtceteraAndroid.showAlert("Turn on recording", "Do you want to enable EveryPlay recording? Turning it on can impact performance on some devices. You can change this setting at any time in the settings screen", "Yes", "No");
             PlayerPrefs.SetInt("play_very_first_time", 0);
+            return;
         }
 
         // After a finished round, Play reloads the scene with autoStart rather than restarting in

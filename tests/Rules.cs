@@ -113,9 +113,10 @@ public class Rules {
 	[Theory]
 	[InlineData ("Yes", true)]
 	[InlineData ("No", false)]
-	[InlineData (null, true)]
+	[InlineData (null, false)]
 	public void FirstPlayAsksOnceWhetherToRecord (string answer, bool record) {
-		MenuManager.record = true;
+		MenuManager.record = false;
+		Everyplay.StopRecording ();
 		PlayerPrefs.DeleteKey ("play_very_first_time");
 		Program.Launch ();
 		Assert.Contains ("Turn on recording", Jobs.Log (Game.instance.Play));
@@ -126,6 +127,7 @@ public class Rules {
 			EtceteraAndroidManager.alertButtonClickedEvent (answer);
 		Assert.Equal (1f, Time.timeScale);
 		Assert.Equal (record, MenuManager.record);
+		Assert.Equal (record, Everyplay.IsRecording ());
 		Program.Launch ();
 		Assert.DoesNotContain ("Turn on recording", Jobs.Log (Game.instance.Play));
 		MenuManager.record = true;
