@@ -46,8 +46,7 @@ public class Game : BaseClass {
             // Runs before _score is stored, so the sound fires on the value being set; reaching
             // any of the three marks plays it, and equal marks still play it once.
             if (value == hs || value == hsToday || value == average) {
-                var audioSource = MyPlayer.instance.start;
-                audioSource.Play();
+                MyPlayer.instance.start.Play();
             }
             _score = value;
             scoreText.text = _score.ToString();
@@ -68,7 +67,7 @@ public class Game : BaseClass {
         hsToday = EncryptedPlayerPrefs.GetInt("highscore_" + System.DateTime.Now.DayOfYear + "_" + System.DateTime.Now.Year, 0);
         // Defaults to 1 game so a fresh install divides 0 by 1 instead of by zero, giving an
         // average of 0; e.g. 250 total over 3 games rounds 83.3 to 83.
-        average = Mathf.RoundToInt((float)EncryptedPlayerPrefs.GetInt("total_score", 0) / (float)EncryptedPlayerPrefs.GetInt("total_games", 1));
+        average = Mathf.RoundToInt((float)EncryptedPlayerPrefs.GetInt("total_score", 0) / EncryptedPlayerPrefs.GetInt("total_games", 1));
 
         totalScore = EncryptedPlayerPrefs.GetInt("total_score", 0);
         // Static flag survives scene reloads, so antialiasing is switched off only on the first
@@ -121,7 +120,7 @@ public class Game : BaseClass {
             MenuManager.thumbnail = null;
             if (MenuManager.record) {
                 var minDimension = 347;
-                float scale = (float)Mathf.Min(Screen.width, Screen.height) / (float)Mathf.Max(Screen.width, Screen.height);
+                float scale = (float)Mathf.Min(Screen.width, Screen.height) / Mathf.Max(Screen.width, Screen.height);
                 var otherDimension = (int)(minDimension * scale);
                 otherDimension = 231;
                 var tt = new Texture2D(otherDimension, minDimension, TextureFormat.RGBA32, false);
