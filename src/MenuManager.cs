@@ -185,8 +185,8 @@ public class MenuManager : BaseClass {
 				disabledTime = new DateTime(2010, 9, 21);
 
 			
-			Everyplay.ReadyForRecording += new Everyplay.ReadyForRecordingDelegate(OnReadyForRecording); // quickfix
-			Everyplay.ThumbnailTextureReady += new Everyplay.ThumbnailTextureReadyDelegate(ThumbnailReadyAtFilePathDelegate);
+			Everyplay.ReadyForRecording += OnReadyForRecording; // quickfix
+			Everyplay.ThumbnailTextureReady += OnThumbnailTextureReady;
 			
 			
 			GPGManager.authenticationSucceededEvent += (string s) => {
@@ -323,7 +323,7 @@ public class MenuManager : BaseClass {
         }
 	}
 
-    public static void ThumbnailReadyAtFilePathDelegate(Texture2D texture, bool portrait) {
+    public static void OnThumbnailTextureReady(Texture2D texture, bool portrait) {
 		thumbnail = texture;
 		Debug.Log("EP:: textureReady");
 	}
