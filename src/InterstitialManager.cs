@@ -71,8 +71,7 @@ public class InterstitialManager : BaseClass {
 		
 		// if it's not first time
 		if (PlayerPrefs.HasKey("ad_networks_mediation")) {
-			defaultNetworks = tmpNetworks;
-			GetNetworks (defaultNetworks);
+			GetNetworks (tmpNetworks);
 		}
 		
 		while (true) {
